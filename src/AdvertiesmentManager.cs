@@ -159,7 +159,7 @@ public class AdvertiesmentManager : MonoBehaviour, IInitialiazable
     public void Adjust(Transform transform,Vector2 newSize){
         transform.position = new Vector3(transform.position.x * newSize.x,transform.position.y * newSize.y,transform.position.z);
     }
-    public void Adjust(Vector3 value,Vector2 newSize){
+    public void Adjust(ref Vector3 value,Vector2 newSize){
         value = new Vector3(value.x * newSize.x,value.y * newSize.y,value.z);
     }
     public void Adjust(UIWidget widget,Vector2 newSize){

@@ -30,7 +30,7 @@ public class MiniGameItem : MonoBehaviour, IInitialiazable
     void IInitialiazable.Initialize()
     {
         linePosition.GetComponent<UISprite>().alpha = 0;
-        RatioFixer.Instance.Adjust(thisCollider, true,isX:false,isY:false,isPosition:false);
+        RatioFixer.Instance.Adjust(thisCollider, true,height:false,xOffset:false,yOffset:false);
         // Index 1 is the first child, since index 0 is this transform itself.
         RatioFixer.Instance.Adjust(thisCollider.GetComponentsInChildren<Transform>()[1], false);
         RatioFixer.Instance.Adjust(linePosition,false);

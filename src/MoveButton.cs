@@ -73,7 +73,7 @@ public class MoveButton : MonoBehaviour, IInitialiazable
 
     protected virtual void AdjustRatio()
     {
-        RatioFixer.Instance.Adjust(thisCollider2D, false, isFull:true);
+        RatioFixer.Instance.Adjust(thisCollider2D, false, withOffset:true);
     }
 
     void Subscriptions()
