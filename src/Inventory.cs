@@ -52,7 +52,7 @@ public class Inventory : MonoBehaviour, IInitialiazable
     #region properties
     public static Inventory Instance { get; private set; }
 
-    public bool IsSparesUp { get { return false; } }
+    public bool IsSparesUp { get { return sparesUp; } }
     #endregion properties
 
 

@@ -32,6 +32,7 @@ public class ShopWindow : MonoBehaviour {
             // The object is deactivated at the end of the hide tween; OpenWindow reactivates it.
             gameObject.SetActive(false);
         });
+        AdvertiesmentManager.Instance.onAdjusting += Adjust;
         AdjustToRatio();
     }
 
