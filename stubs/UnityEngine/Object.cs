@@ -86,8 +86,30 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            foreach (var f in Serialized(type))
+                if (f.GetValue(c) == null) f.SetValue(c, Empty(f.FieldType));
             Player.ChangeHierarchy(this, () => Attach(c));
             return c;
+        }
+
+        /// <summary>The fields that the engine keeps for a component: public or [SerializeField],
+        /// delegates left out.</summary>
+        static IEnumerable<FieldInfo> Serialized(Type type)
+        {
+            for (var t = type; t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                        yield return f;
+        }
+
+        /// <summary>As the inspector leaves them: an empty string, list, array or event, never null.</summary>
+        static object Empty(Type type)
+        {
+            if (type == typeof(string)) return string.Empty;
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || typeof(Events.UnityEvent).IsAssignableFrom(type))
+                return Activator.CreateInstance(type);
+            return null;
         }
 
         public void SetActive(bool value)
@@ -164,6 +186,7 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                if (c is Behaviour b) ((Behaviour)cc).isEnabled = b.enabled;
                 copy.Attach(cc);
                 map[c] = cc;
             }
@@ -176,13 +199,7 @@ namespace UnityEngine
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
-                }
+            foreach (var f in Serialized(from.GetType())) f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -223,7 +240,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        internal bool isEnabled = true;
 
         public bool enabled
         {

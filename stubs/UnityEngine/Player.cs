@@ -41,7 +41,7 @@ namespace UnityEngine
         public static int SceneIndex(string nameOrNumber)
         {
             int index;
-            if (int.TryParse(nameOrNumber, out index)) return index;
+            if (int.TryParse(nameOrNumber, out index)) return index >= 0 && index < scenes.Count ? index : -1;
             return scenes.FindIndex(s => s.Key == nameOrNumber);
         }
 
