@@ -176,13 +176,11 @@ public static partial class Scenes
     static Card CardPart(string name, Component parent, float x, float y)
     {
         var area = Area(name, parent, x, y, null, 100, 140, false);
-        area.GetComponent<UIWidget>().alpha = 0;
         var card = area.gameObject.AddComponent<Card>();
         card.puzzle = (CardsPuzzle)parent;
         card.background = Obj(name + "Back", parent, x, y, -1);
         Sprite(card.background, "cardBack", 100, 140);
         Fades(card.background, 1);
-        area.actionsWithoutItem.AddListener(card.OnCardPress);
         return card;
     }
 
