@@ -42,8 +42,11 @@ public class Commands
         switch (words[0])
         {
             case "tap":
-                var at = Centre(Find(words[1], true));
-                for (int i = words.Length > 2 ? int.Parse(words[2]) : 1; i > 0; i--)
+                int times = 1;
+                bool counted = words.Length > 2 && int.TryParse(words[words.Length - 1], out times);
+                if (!counted) times = 1;
+                var at = Centre(Find(Rest(words, 1, counted ? 1 : 0), true));
+                for (int i = times; i > 0; i--)
                 {
                     Frames(1, at, true);
                     Frames(1, at, false);
@@ -65,7 +68,7 @@ public class Commands
                 Application.internetReachability = words[1] == "lan" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
                 break;
             case "show":
-                if (words.Length > 1) Show(Find(words[1], true).transform, 0);
+                if (words.Length > 1) Show(Find(Rest(words, 1, 0), true).transform, 0);
                 else foreach (var root in Player.Roots) Show(root.transform, 0);
                 break;
             case "menu":
@@ -86,6 +89,9 @@ public class Commands
             Player.Step(Frame);
         }
     }
+
+    /// <summary>A name may hold spaces ("Main Camera").</summary>
+    static string Rest(string[] words, int from, int dropLast) { return string.Join(" ", words, from, words.Length - from - dropLast); }
 
     static float Number(string word) { return float.Parse(word, Invariant); }
 
@@ -152,7 +158,8 @@ public class Commands
                 parts.Add(w.width + "x" + w.height);
                 if (w.alpha < 1) parts.Add("alpha=" + w.alpha.ToString("0.##", Invariant));
             }
-            else if (c is Collider2D collider && collider.enabled) parts.Add("at " + collider.bounds.center);
+            else if (c is Collider2D collider && collider.enabled)
+                parts.Add("at " + new Vector3(collider.bounds.center.x, collider.bounds.center.y, go.transform.position.z));
             else if (c is Camera camera)
             {
                 parts.Add(camera.enabled ? "camera" : "camera off");

@@ -267,7 +267,7 @@ public static partial class Scenes
         Fades(hand, 0, true, 1);
         tutorial.hands.Add(hand.AddComponent<Hand>());
         tutorial.statusWindow = Window("TutorialWindow", go);
-        var spot = Obj("DoubleTap", go, 400, -200, -3);
+        var spot = Obj("DoubleTap", go, -300, 260, -3);
         Box(spot, 100, 100);
         Tap(spot);
         Tap(spot, 2);
