@@ -132,7 +132,9 @@ public static partial class Scenes
         room.puzzles = new BasePuzzle[] { numeric, cards };
         hall.puzzles = new BasePuzzle[] { code, phone };
 
-        MovePart("Right", root, 600, 0, false).destination = hall;
+        var right = MovePart("Right", root, 600, 0, false);
+        right.destination = hall;
+        right.GetComponent<TweenAlpha>().enabled = true;
         MovePart("Left", root, -600, 0, true);
         MovePart("Back", root, -560, 200, false).gameObject.AddComponent<UIButtonFix>();
 

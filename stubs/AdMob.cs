@@ -18,6 +18,7 @@ namespace admob
     {
         static Admob instance;
         bool interstitialLoaded;
+        readonly System.Collections.Generic.HashSet<string> banners = new System.Collections.Generic.HashSet<string>();
 
         public static Admob Instance() { return instance ?? (instance = new Admob()); }
 
@@ -36,9 +37,12 @@ namespace admob
 
         public void showBannerRelative(AdSize size, int position, int marginY, string instanceName)
         {
-            Player.Print("ad: banner " + instanceName);
+            if (banners.Add(instanceName)) Player.Print("ad: banner " + instanceName);
         }
 
-        public void removeBanner(string instanceName) { Player.Print("ad: banner removed " + instanceName); }
+        public void removeBanner(string instanceName)
+        {
+            if (banners.Remove(instanceName)) Player.Print("ad: banner removed " + instanceName);
+        }
     }
 }
