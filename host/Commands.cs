@@ -149,6 +149,7 @@ public class Commands
         var parts = new List<string> { go.name };
         var turn = go.transform.localRotation.zAngle;
         if (Math.Abs(turn) > 0.01f && Math.Abs(turn - 360) > 0.01f) parts.Add("turned " + turn.ToString("0.#", Invariant));
+        if (go.transform.localScale != Vector3.one) parts.Add("scale=" + go.transform.localScale);
         foreach (var c in go.GetComponents<Component>())
         {
             if (c is UIWidget w && w.enabled)

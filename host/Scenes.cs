@@ -20,6 +20,7 @@ public static partial class Scenes
         Player.AddScene("MainMenu", MainMenu);
         Player.AddScene("Level1", Level1);
         Player.AddScene("MiniGame", MiniGame);
+        RegisterExamples();
     }
 
     #region helpers

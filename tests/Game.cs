@@ -11,7 +11,8 @@ public class Game
 {
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
-    public string Play(string commands, string args = "")
+    /// <summary>Plays the commands; with `then`, plays what it makes of the output so far too.</summary>
+    public string Play(string commands, string args = "", Func<string, string> then = null)
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + args)
         {
@@ -22,9 +23,18 @@ public class Game
         start.Environment["PLAYER_PREFS"] = Prefs;
         using (var host = Process.Start(start))
         {
-            host.StandardInput.Write(commands.Replace("; ", "\n"));
+            host.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+            var output = "";
+            if (then != null)
+            {
+                host.StandardInput.WriteLine("pause");
+                host.StandardInput.Flush();
+                for (var line = host.StandardOutput.ReadLine(); line != null && line != "? unknown command pause"; line = host.StandardOutput.ReadLine())
+                    output += line + "\n";
+                host.StandardInput.Write(then(output).Replace("; ", "\n") + "\n");
+            }
             host.StandardInput.Close();
-            var output = host.StandardOutput.ReadToEnd();
+            output += host.StandardOutput.ReadToEnd();
             host.WaitForExit();
             return output;
         }
