@@ -27,8 +27,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
-        internal static void BeginFrame() { }
-
         internal static void EndFrame()
         {
             wasHeld = held;

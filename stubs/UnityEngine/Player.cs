@@ -180,7 +180,6 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             frameCount++;
-            Input.BeginFrame();
             Pointer();
             foreach (var b in Behaviours())
                 if (b is MonoBehaviour && b.isActiveAndEnabled && started.Add(b)) Call(b, "Start");
