@@ -146,8 +146,11 @@ public static partial class Scenes
         numericHint.onHintActivated.AddListener(() => { numeric.SetActiveEffets(true); numericHint.IncludePuzzle(numeric); });
         var cardsHint = HintPart("CardsHint", hints, room, Step("StepCards", hints, 0, -100));
         cardsHint.onHintActivated.AddListener(() => cards.SetActiveHint(true));
-        var doorHint = HintPart("DoorHint", hints, room, Step("StepDoor", hints, 300, 0));
-        doorHint.startSteps[0].requaredItem = key;
+        // Until the key is picked up the door hint leads to the Hall and its key, then to the door.
+        var doorHint = HintPart("DoorHint", hints, room, Step("StepToHall", hints, 600, 0));
+        var stepDoor = Step("StepDoor", hints, 300, 0);
+        stepDoor.requaredItem = key;
+        doorHint.allSteps.Add(stepDoor);
         doorHint.locations.Add(hall);
         doorHint.startSteps.Add(Step("StepKey", hints, -200, 0));
 
@@ -155,7 +158,7 @@ public static partial class Scenes
         cards.onPuzzleSolved.AddListener(sounds.DoorAndLocksOpening);
         cards.result.AddOnFinished(cardsHint.FinishHint);
         keyArea.actionsWithoutItem.AddListener(() => { inventory.PickUpItem(key); keyArea.FadeIn(); keyArea.DisableCollider(); keyArea.PassHints(); });
-        keyArea.hintsPasser.Add(new EventDelegate(() => doorHint.SetStep(hall, null)));
+        keyArea.hintsPasser.Add(new EventDelegate(() => { doorHint.SetStep(hall, null); doorHint.SetStep(room, stepDoor); }));
         coinArea.actionsWithoutItem.AddListener(() => { inventory.PickUpItem(coin); coinArea.FadeIn(); coinArea.DisableCollider(); });
         door.actionsWithItem.AddListener(() => { inventory.UseAndDestroyItem(); sounds.DoorAndLocksOpening(); doorHint.FinishHint(); locations.CompleteLevel(); });
 

@@ -172,11 +172,13 @@ public static partial class Scenes
         var shop = go.AddComponent<Shop>();
         shop.purchaser = root.GetComponentInChildren<Purchaser>();
         shop.blockingCollider = Box(Obj("ShopBlocker", go, 0, 0, -20), 1280, 720, false);
-        var button = Obj("ShopButton", go, 560, 300, -5);
-        Sprite(button, "shop", 80, 80);
+        // Collider and gesture at the centre, offset to the button; sprite and coins at their spots.
+        var button = Obj("ShopButton", go, 0, 0, -5);
         shop.shopCollider = Box(button, 80, 80);
+        shop.shopCollider.offset = new Vector2(560, 300);
         shop.shopButton = Tap(button);
-        shop.coinsLabel = Obj("Coins", button, 0, -60).AddComponent<UILabel>();
+        Sprite(Obj("ShopSprite", button, 560, 300), "shop", 80, 80);
+        shop.coinsLabel = Obj("Coins", button, 560, 240).AddComponent<UILabel>();
         var main = Window("ShopMain", go);
         var coins = Window("ShopCoins", go);
         Button("UseHint", main, 0, 60, shop.UseHintPressed, false);
@@ -218,8 +220,8 @@ public static partial class Scenes
     #endregion
 
     #region main menu
-    /// <summary>Scene 0: menu with intro parts and logo, rate-us dialog, map with three entries,
-    /// loader and store.</summary>
+    /// <summary>Scene 0: menu with intro parts and logo, rate-us dialog, map with an entry for
+    /// each level scene, loader and store.</summary>
     static void MainMenu()
     {
         var initializer = GameScene();
@@ -270,7 +272,7 @@ public static partial class Scenes
         var restriction = scroll.AddComponent<PositionRestriction>();
         restriction.from = -300;
         restriction.to = 300;
-        menu.map.entries = new[] { Entry(scroll, 1, -400), Entry(scroll, 2, 0), Entry(scroll, 3, 400) };
+        menu.map.entries = new[] { Entry(scroll, 1, -400), Entry(scroll, 2, 0) };
         var viewport = Obj("MapViewport", map).AddComponent<UIViewport>();
         viewport.gameObject.AddComponent<Camera>();
         viewport.topLeft = Obj("ViewTopLeft", map, -500, 250).transform;

@@ -37,14 +37,14 @@ public class ShopWindow : MonoBehaviour {
     }
 
     public void AdjustToRatio() {
-        foreach (UIWidget widget in GetComponentsInChildren<UIWidget>()) {
+        foreach (UIWidget widget in GetComponentsInChildren<UIWidget>(true)) {
             RatioFixer.Instance.Adjust(widget);
             RatioFixer.Instance.Adjust(widget.transform);
         }
     }
 
     void Adjust(Vector2 size) {
-        foreach(UIWidget widget in GetComponentsInChildren<UIWidget>()) AdvertiesmentManager.Instance.Adjust(widget, size);
+        foreach(UIWidget widget in GetComponentsInChildren<UIWidget>(true)) AdvertiesmentManager.Instance.Adjust(widget, size);
     }
 
     public void FadeOut() {

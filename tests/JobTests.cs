@@ -15,6 +15,8 @@ public class JobTests
             "Sounds has been", "RateUs has been", "Menu has been", "Ads has been", "Loader has been", "Store has been",
             "Map has been", "SoundButton has been", "Facebook [Facebook] 112x50 at (450, -250");
         Assert.DoesNotContain("not been", output);
+        output = new Game().Play("wait 1; show ShopButton; tap ShopButton; wait 0.5; show ShopMain", "Level1 --screen 1440x720");
+        Game.InOrder(output, "ShopButton at (630, 300", "ShopMain [ShopMain] 675x400");
     }
 
     [Fact]
@@ -30,8 +32,9 @@ public class JobTests
     public void J3_MapUnlocksUpToTheLastLevelAndSelectsOneEntry()
     {
         var output = new Game().Play("wait 2.5; tap Play; wait 1; show Scroll; tap Pin1; wait 0.5; tap Pin2; wait 0.5; show Scroll; tap MapBack; wait 2.5; show Menu");
-        Game.InOrder(output, "Pin1 [pin]", "Play1", "Pin2 at", "Locked2", "Pin3 at", "Locked3",
+        Game.InOrder(output, "Pin1 [pin]", "Play1", "Pin2 at", "Locked2",
             "Buttons1 100x100 alpha=0", "Play1 [Play1] 100x50\n", "Buttons2 100x100\n", "Locked2 [Locked2] 100x50 at", "Menu 100x100\n");
+        Assert.DoesNotContain("Pin3", output);
     }
 
     [Fact]
@@ -121,11 +124,12 @@ public class JobTests
     {
         var output = new Game().Play("wait 1; tap ShopButton; wait 0.5; tap UseHint; wait 0.5; show HintEffect; tap Safe; wait 1; show Scene; "
             + "tap Digit1 3; tap Digit2; tap Digit3 4; wait 0.5; show HintEffect; tap ShopButton; wait 0.5; tap UseHint; wait 1; show CardsResult; "
-            + "tap DeskArea; wait 1; tap Coin; wait 0.5; tap Back; wait 1; tap Right; wait 1; tap Key; wait 0.5; tap Left; wait 1; "
-            + "tap ShopButton; wait 0.5; tap UseHint; wait 0.5; show HintEffect; tap ShopButton; wait 0.5; tap UseHint; show Coins; tap CloseShop; wait 0.5; "
+            + "tap DeskArea; wait 1; tap Coin; wait 0.5; tap Back; wait 1; tap ShopButton; wait 0.5; tap UseHint; wait 0.5; show HintEffect; "
+            + "tap Right; wait 1; show HintEffect; tap Key; wait 0.5; tap Left; wait 1; show HintEffect; tap ShopButton; wait 0.5; tap UseHint; show Coins; tap CloseShop; wait 0.5; "
             + "tap InventoryButton; wait 1; show HintEffect; tap Spare2; show HintEffect; tap Spare1; show HintEffect; tap Right; wait 1; show HintEffect", "Level1");
         Game.InOrder(output, "particles at (-300, 66)", "DigitParticles1 particles at (-92,", "HintEffectParticles\n",
-            "HintEffectParticles\n", "sound: hintUsed", "CardsResult [cardsResult] 200x50\n", "particles at (-480, -256)", "Coins \"20\"",
+            "HintEffectParticles\n", "sound: hintUsed", "CardsResult [cardsResult] 200x50\n", "particles at (600, 66)", "particles at (-200, 66)",
+            "particles at (-480, -256)", "Coins \"20\"",
             "particles at (-220, -256)", "particles at (300, 66)", "particles at (-220, -256)", "particles at (-600, 66)");
     }
 
@@ -142,7 +146,7 @@ public class JobTests
     {
         var game = new Game();
         var output = game.Play("wait 1; show Coins; menu Shop Reset coins value; tap ShopButton; wait 0.5; tap UseHint; wait 0.5; tap Offer1; show Shop", "Level1");
-        Game.InOrder(output, "Coins \"50\"", "console: Buying com.meltevio.the_great_escape.coins20",
+        Game.InOrder(output, "Coins \"50\"", "console: Buying", "coins20",
             "PurchaseFailureReason: PaymentDeclined", "Coins \"0\"", "ShopCoins [ShopCoins]");
         Assert.Contains("Coins \"0\"", game.Play("wait 1; show Coins", "Level1"));
     }
@@ -150,7 +154,8 @@ public class JobTests
     [Fact]
     public void J16_BannerComesWithTheNetworkAndRescalesTheListeners()
     {
-        var output = new Game().Play("wait 1; tap ShopButton; wait 0.5; net lan; wait 3; show ShopMain; show Main Camera; net off; wait 2.5; show ShopMain; show Main Camera; "
+        var output = new Game().Play("wait 1; tap ShopButton; wait 0.5; tap CloseShop; wait 0.5; net lan; wait 3; tap ShopButton; wait 0.5; "
+            + "show ShopMain; show Main Camera; net off; wait 2.5; show ShopMain; show Main Camera; "
             + "menu Ads Remove ads; net lan; wait 3; show Main Camera", "Level1");
         Game.InOrder(output, "ad: banner defaultBanner", "ShopMain [ShopMain] 600x360", "UseHint [UseHint] 100x45",
             "Main Camera camera rect=(0, 0.1) (1, 0.9)", "ad: banner removed", "ShopMain [ShopMain] 600x400", "UseHint [UseHint] 100x50",

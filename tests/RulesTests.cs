@@ -114,6 +114,6 @@ public class RulesTests
         var game = new Game();
         File.WriteAllText(game.Prefs, "LastCompletedLevel=7\n");
         var output = game.Play("wait 2.5; tap Play; wait 1; show Scroll");
-        Game.InOrder(output, "Map has been initialiazed.", "Pin1 [pin]", "Play1", "Pin2 [pin]", "Play2", "Pin3 [pin]", "Play3");
+        Game.InOrder(output, "Map has been initialiazed.", "Pin1 [pin]", "Play1", "Pin2 [pin]", "Play2");
     }
 }

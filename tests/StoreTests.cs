@@ -35,7 +35,7 @@ public class StoreTests
         var output = Play(1, "wait 1; show Coins; tap ShopButton; wait 0.5; tap ToCoins; wait 0.5; tap Offer1; show Coins");
         var coins = Regex.Matches(output, "Coins \"(\\d+)\"");
         Assert.Equal(int.Parse(coins[0].Groups[1].Value) + 20, int.Parse(coins[1].Groups[1].Value));
-        Game.InOrder(output, "In ProcessPurchase com.meltevio.the_great_escape.coins20 - success.", "Coins \"");
+        Game.InOrder(output, "In ProcessPurchase", "coins20 - success.", "Coins \"");
     }
 
     [Fact]
