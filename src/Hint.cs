@@ -294,7 +294,6 @@ public class Hint : MonoBehaviour
         if (!value)
         {
             SetActiveHint(true);
-            LocationsManager.Instance.locationChanges += OnLocationChangeHandler;
         }
     }
 }

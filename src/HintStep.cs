@@ -94,6 +94,9 @@ public class HintStep : MonoBehaviour
         if (requaredItem == null || requaredItem == inventory.SelectedItem)
         {
             hintEffect.transform.localPosition = transform.localPosition;
+
+            if (requaredItem != null)
+                inventory.itemChangesEvent += OnItemSwitchedToWrong;
         }
 
         else if (requaredItem != inventory.SelectedItem)
@@ -133,8 +136,6 @@ public class HintStep : MonoBehaviour
         {
             if (item == requaredItem)
             {
-                inventory.itemChangesEvent += OnItemSwitchedToWrong;
-
                 try
                 {
                     inventory.itemChangesEvent -= OnItemSwitched;

@@ -312,9 +312,9 @@ public class Inventory : MonoBehaviour, IInitialiazable
 
         if (value)
         {
-            if (sparesUp)
+            if (!sparesUp)
             {
-                // When the spares are up the hint targets the main slot, otherwise it targets the
+                // When the spares are down the hint targets the main slot, otherwise it targets the
                 // spare holding the required item. The handlers below swap this target when the
                 // bar moves.
                 effect.SetEffectProperties(mainSlot.transform.localPosition, effectRadius, 3000);

@@ -61,8 +61,10 @@ public class PhonenumberEntering : BasePuzzle {
                 else
                     CoroutineExecuter.Instance.Execute(OnFalseNumber(2));
                 // Deactivating clears the label right away, so the delayed "ERROR" text appears on
-                // an empty display after the wait.
+                // an empty display after the wait; the coin hole stays shut until the result is
+                // shown.
                 SetActivePuzzle(false);
+                putCoinHole.enabled = false;
                 break;
         }
         SoundsManager.Instance.TerminalPressed();

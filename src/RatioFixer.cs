@@ -170,7 +170,7 @@ public class RatioFixer : MonoBehaviour, IInitialiazable {
 
     /// <summary>Adjust Vector3 Value</summary>
     /// <param name="value">Vector3 value</param>
-    public void Adjust(Vector3 value) {
+    public void Adjust(ref Vector3 value) {
         value *= correctionMultiplier;
     }
 

@@ -85,7 +85,8 @@ public class Shop : MonoBehaviour, IInitialiazable {
         RatioFixer.Instance.Adjust(shopCollider, true, false, true, false);
 
         foreach (Transform child in shopCollider.GetComponentsInChildren<Transform>()) {
-            RatioFixer.Instance.Adjust(child.transform);
+            if (child != shopCollider.transform)
+                RatioFixer.Instance.Adjust(child.transform);
         }
     }
 

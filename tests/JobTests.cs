@@ -103,9 +103,10 @@ public class JobTests
     {
         var dial = "tap PhoneKey5 3; tap PhoneKey1; tap PhoneKey2; tap PhoneKey3; tap PhoneKey4; tap PhoneKey5; tap PhoneKey6; ";
         var output = new Game().Play("wait 1; tap DeskArea; wait 1; tap Coin; wait 0.5; tap Back; wait 1; tap Right; wait 1; "
-            + "tap InventoryButton; wait 1; tap Spare1; tap CoinHole; " + dial + "show PhoneLabel; tap PhoneKey8; wait 2.5; show Phone; wait 2; "
+            + "tap InventoryButton; wait 1; tap Spare1; tap CoinHole; " + dial + "show PhoneLabel; tap PhoneKey8; "
+            + "tap InventoryButton; wait 1; tap Spare1; tap CoinHole; tap PhoneKey1; show PhoneLabel; wait 1.5; show Phone; wait 2; show CoinHole; "
             + "tap InventoryButton; wait 1; tap Spare1; tap CoinHole; " + dial + "tap PhoneKey7; wait 2.5; show Phone", "Level1");
-        Game.InOrder(output, "PhoneLabel \"555 123 456\"", "PhoneLabel \"ERROR\"", "CoinHole [CoinHole] 40x40 at",
+        Game.InOrder(output, "PhoneLabel \"555 123 456\"", "PhoneLabel \"\"", "PhoneLabel \"ERROR\"", "CoinHole [CoinHole] 40x40 at",
             "sound: oooYeah", "PhoneNote \"Code: 1234\"");
         Assert.DoesNotContain("CoinHole", output.Substring(output.LastIndexOf("PhoneNote")));
     }
@@ -126,11 +127,13 @@ public class JobTests
             + "tap Digit1 3; tap Digit2; tap Digit3 4; wait 0.5; show HintEffect; tap ShopButton; wait 0.5; tap UseHint; wait 1; show CardsResult; "
             + "tap DeskArea; wait 1; tap Coin; wait 0.5; tap Back; wait 1; tap ShopButton; wait 0.5; tap UseHint; wait 0.5; show HintEffect; "
             + "tap Right; wait 1; show HintEffect; tap Key; wait 0.5; tap Left; wait 1; show HintEffect; tap ShopButton; wait 0.5; tap UseHint; show Coins; tap CloseShop; wait 0.5; "
-            + "tap InventoryButton; wait 1; show HintEffect; tap Spare2; show HintEffect; tap Spare1; show HintEffect; tap Right; wait 1; show HintEffect", "Level1");
+            + "tap InventoryButton; wait 1; show HintEffect; tap Spare2; show HintEffect; tap Spare1; show HintEffect; tap Right; wait 1; show HintEffect; "
+            + "tap InventoryButton; wait 1; tap Spare2; tap Left; wait 1; show HintEffect; tap InventoryButton; wait 1; tap Spare1; show HintEffect", "Level1");
         Game.InOrder(output, "particles at (-300, 66)", "DigitParticles1 particles at (-92,", "HintEffectParticles\n",
             "HintEffectParticles\n", "sound: hintUsed", "CardsResult [cardsResult] 200x50\n", "particles at (600, 66)", "particles at (-200, 66)",
             "particles at (-480, -256)", "Coins \"20\"",
-            "particles at (-220, -256)", "particles at (300, 66)", "particles at (-220, -256)", "particles at (-600, 66)");
+            "particles at (-220, -256)", "particles at (300, 66)", "particles at (-220, -256)", "particles at (-600, 66)",
+            "particles at (300, 66)", "particles at (-220, -256)");
     }
 
     [Fact]
