@@ -63,7 +63,7 @@ public class AdvertiesmentManager : MonoBehaviour, IInitialiazable
         ad.loadInterstitial();
 
         // No banner loop in the scene named "MainMenu".
-        if (showBannerGlobal)
+        if (showBannerGlobal && showBanner)
             if (SceneManager.GetActiveScene().name != "MainMenu")
                 CoroutineExecuter.Instance.Execute(AdvertismentLoop(connectionCheckingTimeDelay,firstConnectionCheckingTimeDelay));
 

@@ -67,7 +67,7 @@ public class CardsPuzzle : BasePuzzle {
         temp.AddRange(cards);
         var ind = 0;
         for (int i = 0; i < 4; i++) {
-            ind = UnityEngine.Random.Range(i, temp.Count-1);
+            ind = UnityEngine.Random.Range(i, temp.Count);
             var card = temp[i];
             temp[i] = temp[ind];
             temp[ind] = card;

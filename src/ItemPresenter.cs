@@ -65,14 +65,13 @@ public class ItemPresenter : MonoBehaviour, IInitialiazable
         fadeIn.PlayForward();
     }
 
-    /// <summary>
-    /// The size argument is ignored here, and the sprite keeps its previous width and height.
-    /// </summary>
     public void ShowItem(UIAtlas atlas, string spriteName, Vector2 size)
     {
         FadeOut();
         itemSprite.atlas = atlas;
         itemSprite.spriteName = spriteName;
+        itemSprite.width = (int)size.x;
+        itemSprite.height = (int)size.y;
         // Each ShowItem call adds another close handler without removing the old one. A single
         // click runs FadeIn once for each handler and removes just one of them.
         updateEvent += ClosePresenterHandler;

@@ -33,9 +33,7 @@ public class Location : MonoBehaviour
         // Tap gestures are re-enabled only once the location has fully faded in, so taps during
         // the transition are ignored.
         fadeOut.onFinished.Add(new EventDelegate(() => { foreach (var g in GetComponentsInChildren<TouchScript.Gestures.TapGesture>()) g.enabled = true; }));
-        // The loop deactivates the location once per tap gesture, so it only happens if the
-        // location has at least one TapGesture.
-        fadeIn.onFinished.Add(new EventDelegate(() => { foreach (var g in GetComponentsInChildren<TouchScript.Gestures.TapGesture>()) gameObject.SetActive(false); }));
+        fadeIn.onFinished.Add(new EventDelegate(() => gameObject.SetActive(false)));
     }
 
     public void SetActiveLocation(bool value)
