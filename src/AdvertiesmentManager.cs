@@ -76,7 +76,7 @@ public class AdvertiesmentManager : MonoBehaviour, IInitialiazable
         OnSceneUnLoadedHandler(SceneManager.GetActiveScene());
     }
 
-    private void OnSceneUnLoadedHandler(Scene arg0)
+    private void OnSceneUnLoadedHandler(Scene scene)
     {
         if (adsAllowed && showInterstitial)
             ad.showInterstitial();

@@ -30,12 +30,12 @@ public class PhonenumberEntering : BasePuzzle {
     public override void Initialize() {
         base.Initialize();
         AdvertiesmentManager.Instance.onAdjusting += Adjust;
-        foreach (DigitEffect a in effects) a.Initialize();
-        foreach (InteractableArea a in GetComponentsInChildren<InteractableArea>()) ((IInitialiazable)a).Initialize();
+        foreach (DigitEffect effect in effects) effect.Initialize();
+        foreach (InteractableArea area in GetComponentsInChildren<InteractableArea>()) ((IInitialiazable)area).Initialize();
     }
 
     private void Adjust(Vector2 size) {
-        foreach (InteractableArea a in buttons) AdvertiesmentManager.Instance.Adjust(a.GetComponent<Collider2D>(), new Vector2(1, 1));
+        foreach (InteractableArea button in buttons) AdvertiesmentManager.Instance.Adjust(button.GetComponent<Collider2D>(), new Vector2(1, 1));
         mainLabel.width = (int)(mainLabel.width * size.x);
     }
 
@@ -94,16 +94,16 @@ public class PhonenumberEntering : BasePuzzle {
             mainLabel.text = string.Empty;
             DisablePuzzle();
         }
-        foreach (InteractableArea gesture in buttons) gesture.SetActiveCollider(value);
+        foreach (InteractableArea button in buttons) button.SetActiveCollider(value);
         // Effects follow the puzzle's active state only while SetActiveEffects has switched them
         // on.
         if(isEffectsActive)
-            foreach (DigitEffect a in effects) a.enabled = value;
+            foreach (DigitEffect effect in effects) effect.enabled = value;
     }
 
     public void FinishPuzzle() {
         DisablePuzzle();
-        foreach (InteractableArea a in buttons) Destroy(a);
+        foreach (InteractableArea button in buttons) Destroy(button);
     }
 
     public void SetActiveEffects(bool value) {
@@ -111,7 +111,7 @@ public class PhonenumberEntering : BasePuzzle {
         // Effects are toggled now only while the puzzle is active; otherwise SetActivePuzzle
         // applies the flag later.
         if (isActive) {
-            foreach (DigitEffect a in effects) a.enabled = value;
+            foreach (DigitEffect effect in effects) effect.enabled = value;
         }
     }
 }

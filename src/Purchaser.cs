@@ -31,12 +31,12 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInitialiazable {
             InitializePurchasing();
         }
         if (IsInitialized()) {
-            var product = IsProductBought(removeAds);
-            if (product) {
+            var adsRemoved = IsProductBought(removeAds);
+            if (adsRemoved) {
                 AdvertiesmentManager.Instance.RemoveAds();
             }
             if (MainMenu.Instance != null) {
-                MainMenu.Instance.SetActiveRemoveAds(!product);
+                MainMenu.Instance.SetActiveRemoveAds(!adsRemoved);
             }
         }
     }
@@ -100,13 +100,13 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInitialiazable {
         m_StoreController = controller;
         m_StoreExtensionProvider = extensions;
 
-        var product = IsProductBought(removeAds);
-        if (product) {
+        var adsRemoved = IsProductBought(removeAds);
+        if (adsRemoved) {
             AdvertiesmentManager.Instance.RemoveAds();
         }
         
         if (MainMenu.Instance!=null) {
-            MainMenu.Instance.SetActiveRemoveAds(!product);
+            MainMenu.Instance.SetActiveRemoveAds(!adsRemoved);
         }
         Console.Instance.WriteLine("OnInitialized: PASS");
         Debug.Log("OnInitialized: PASS");

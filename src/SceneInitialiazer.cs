@@ -12,16 +12,15 @@ public class SceneInitialiazer : MonoBehaviour {
     public List<string> mainGameSequenceFinder;
 
 	void Start () {
-        IInitialiazable initiaziable;
-        foreach (GameObject a in initializationSquence) {
+        foreach (GameObject target in initializationSquence) {
             // An object with no IInitialiazable component makes the call throw; the catch logs it
             // and the loop moves on to the next object.
-            initiaziable = a.GetComponent<IInitialiazable>();
+            IInitialiazable initializable = target.GetComponent<IInitialiazable>();
             try {
-                initiaziable.Initialize();
-                Console.Instance.WriteLine(a.name + " has been initialiazed.");
+                initializable.Initialize();
+                Console.Instance.WriteLine(target.name + " has been initialiazed.");
             }catch(System.Exception ex) {
-                Console.Instance.WriteLine(a.name + " has not been initialiazed.");
+                Console.Instance.WriteLine(target.name + " has not been initialiazed.");
                 Console.Instance.WriteLine(ex.Message);
             }
         }

@@ -71,7 +71,7 @@ public class Shop : MonoBehaviour, IInitialiazable {
             coins = PlayerPrefs.GetInt("Coins");
             coinsLabel.text = Coins.ToString();
         }
-        foreach (ShopWindow a in shopWindows) a.Initialize();
+        foreach (ShopWindow window in shopWindows) window.Initialize();
         AdjustToRatio();
         Subscriptions();
 
@@ -100,9 +100,9 @@ public class Shop : MonoBehaviour, IInitialiazable {
     }
 
     private void Adjust(Vector2 size) {
-        Transform[] t = shopButton.GetComponentsInChildren<Transform>();
-        for(int i = 0; i < t.Length; i++)
-            AdvertiesmentManager.Instance.Adjust(t[i], size);
+        Transform[] children = shopButton.GetComponentsInChildren<Transform>();
+        for(int i = 0; i < children.Length; i++)
+            AdvertiesmentManager.Instance.Adjust(children[i], size);
 
         AdvertiesmentManager.Instance.Adjust(shopCollider, size);
     }
