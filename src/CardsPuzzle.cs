@@ -65,9 +65,8 @@ public class CardsPuzzle : BasePuzzle {
         List<Card> temp = new List<Card>();
         invisibleCards = new List<Card>();
         temp.AddRange(cards);
-        var ind = 0;
         for (int i = 0; i < 4; i++) {
-            ind = UnityEngine.Random.Range(i, temp.Count);
+            var ind = UnityEngine.Random.Range(i, temp.Count);
             var card = temp[i];
             temp[i] = temp[ind];
             temp[ind] = card;

@@ -41,7 +41,7 @@ public class CodeEnteringPuzzle : BasePuzzle {
         tapes++;
         if (tapes == symbolsCount) {
             SetActivePuzzle(false);
-            if (label.text == currectCombination.ToString()) {
+            if (label.text == currectCombination) {
                 onSolved.Invoke();
                 CoroutineExecuter.Instance.Execute(OnSuccess(2f));
             }

@@ -77,7 +77,7 @@ public class DigitEffect : MonoBehaviour {
             }
         }
         for (int i = 0; i < effectsCount; i++) {
-            effects.Add(new MovebleEffect(gameObject, particlesPrefab, (digitsPositions[digit].ToArray().Clone() as Vector3[]), Random.Range(minSpeed, maxSpeed), gravityMultiplayer, renderQueue));
+            effects.Add(new MovebleEffect(gameObject, particlesPrefab, digitsPositions[digit].ToArray(), Random.Range(minSpeed, maxSpeed), gravityMultiplayer, renderQueue));
             effects[i].SetActive(true);
 
             digitsPositions[digit].Reverse();   

@@ -89,7 +89,7 @@ public class LevelLoader : MonoBehaviour, IInitialiazable
             time += Time.deltaTime;
         }
 
-        AsyncOperation operation = SceneManager.LoadSceneAsync(levelIndex);
+        SceneManager.LoadSceneAsync(levelIndex);
     }
 
     IEnumerator LoadAsyncWithDelay(int levelIndex, float loadTime)
@@ -103,7 +103,7 @@ public class LevelLoader : MonoBehaviour, IInitialiazable
             time += Time.deltaTime;
         }
         AdvertiesmentManager.Instance.OnSceneUnloaded();
-        AsyncOperation operation = SceneManager.LoadSceneAsync(levelIndex);
+        SceneManager.LoadSceneAsync(levelIndex);
     }
 
     IEnumerator LoadAsyncWithOutInterstitial(int levelIndex)

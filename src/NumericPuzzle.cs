@@ -37,9 +37,8 @@ public class NumericPuzzle : BasePuzzle {
         fadeIn = GetComponents<TweenAlpha>()[1];
         backgound = GetComponent<UIWidget>();
 
-        int digit = 0;
         for (int i = 0; i < digitSlots.Length; i++) {
-            digit = Convert.ToInt32(currectCombination.ToCharArray()[i]) - 48;
+            int digit = Convert.ToInt32(currectCombination[i]) - 48;
             digitSlots[i].Initialize(digit, effectsCount);
         }
 
@@ -124,9 +123,8 @@ public class NumericPuzzle : BasePuzzle {
     }
 
     private void SetActiveDigits(bool value) {
-        int digit = 0;
         for (int i = 0; i < digitSlots.Length; i++) {
-            digit = Convert.ToInt32(currectCombination.ToCharArray()[i]) - 48;
+            int digit = Convert.ToInt32(currectCombination[i]) - 48;
             digitSlots[i].effectDigit = digit;
             digitSlots[i].SetActiveCollider(value);
             if (isEffectsActive) {

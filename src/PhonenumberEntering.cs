@@ -44,7 +44,7 @@ public class PhonenumberEntering : BasePuzzle {
 
         // Digits and inserted spaces both count toward the length: three digits get a space after
         // them, then three more, so the twelfth character is the tenth digit and ends the attempt.
-        switch (mainLabel.text.ToCharArray().Length) {
+        switch (mainLabel.text.Length) {
             case 3:
                 mainLabel.text += " ";
                 break;

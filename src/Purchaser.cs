@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 
 public class Purchaser : MonoBehaviour, IStoreListener, IInitialiazable {
     public static string kProductIDNonConsumable = "nonconsumable";
@@ -130,7 +129,6 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInitialiazable {
     //funtion call if succes
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) {
         string productId = args.purchasedProduct.definition.id;
-        Button.ButtonClickedEvent buttonEvent = new Button.ButtonClickedEvent();
         Console.Instance.WriteLine("In ProcessPurchase " + productId);
         //check All product in purchase
         if (productId == removeAds) {

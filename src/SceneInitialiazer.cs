@@ -31,7 +31,7 @@ public class SceneInitialiazer : MonoBehaviour {
         initializationSquence = new List<GameObject>();
         // Lists are rebuilt from scratch; a type with no component under this object makes
         // GetComponentInChildren return null and the fill throws.
-        Type[] sequence = new Type[12] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter),
+        Type[] sequence = new Type[] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter),
             typeof(AdvertiesmentManager), typeof(Purchaser), typeof(LevelLoader), typeof(Shop), typeof(SaveAndExit), typeof(Freezer),
             typeof(MiniGameManager), typeof(SoundsManager) };
         foreach (Type type in sequence) {
@@ -42,7 +42,7 @@ public class SceneInitialiazer : MonoBehaviour {
     [ContextMenu("Fill maingame sequence")]
     public void FillMainGameSequence() {
         initializationSquence = new List<GameObject>();
-        Type[] sequence = new Type[14] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter), typeof(AdvertiesmentManager),
+        Type[] sequence = new Type[] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter), typeof(AdvertiesmentManager),
             typeof(Purchaser), typeof(LevelLoader), typeof(LocationsManager), typeof(ItemPresenter), typeof(Shop), typeof(SaveAndExit), typeof(Inventory),
             typeof(HintsManager), typeof(SoundsManager)
         };
@@ -62,7 +62,7 @@ public class SceneInitialiazer : MonoBehaviour {
     [ContextMenu("Fill main menu")]
     public void FillMainMenuSequence() {
         initializationSquence = new List<GameObject>();
-        Type[] sequence = new Type[12] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter),
+        Type[] sequence = new Type[] { typeof(Console), typeof(LevelRecorder), typeof(RatioFixer), typeof(CoroutineExecuter),
             typeof(SoundsManager), typeof(RateUs), typeof(MainMenu), typeof(AdvertiesmentManager), typeof(LevelLoader), typeof(Purchaser),
             typeof(Map), typeof(SoundButton)
         };

@@ -49,7 +49,7 @@ namespace TouchScript.Examples.Colors
             var color = Color.Lerp(GetComponent<Renderer>().sharedMaterial.color, otherColor, 0.5f);
 
             // The copy inherits this circle's components, so it can merge again.
-            var go = (GameObject) Instantiate(gameObject);
+            var go = Instantiate(gameObject);
             go.transform.SetParent(transform.parent);
             go.transform.localPosition = transform.localPosition;
             go.transform.localRotation = transform.localRotation;

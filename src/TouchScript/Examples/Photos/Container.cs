@@ -18,7 +18,7 @@ namespace TouchScript.Examples.Photos
         public void Add()
         {
             var item = transform.GetChild(Random.Range(0, transform.childCount));
-            var go = (GameObject)Instantiate(item.gameObject);
+            var go = Instantiate(item.gameObject);
             go.transform.SetParent(transform);
             go.transform.localScale = Vector3.one;
             go.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0f, 360f));
