@@ -49,7 +49,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal bool emitting = true, noisy, forced, moving;
+        internal bool emitting = true, noisy;
 
         public bool isPlaying { get; private set; }
 
@@ -59,10 +59,12 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public NoiseModule noise { get { return new NoiseModule(this); } }
-        public ForceOverLifetimeModule forceOverLifetime { get { return new ForceOverLifetimeModule(this); } }
-        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
+        public ForceOverLifetimeModule forceOverLifetime { get { return new ForceOverLifetimeModule(); } }
+        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(); } }
 
         public struct MainModule { }
+        public struct ForceOverLifetimeModule { }
+        public struct VelocityOverLifetimeModule { }
 
         // Each module's enabled writes through to its system, as in the engine.
         public struct EmissionModule
@@ -77,20 +79,6 @@ namespace UnityEngine
             readonly ParticleSystem system;
             internal NoiseModule(ParticleSystem s) { system = s; }
             public bool enabled { get { return system.noisy; } set { system.noisy = value; } }
-        }
-
-        public struct ForceOverLifetimeModule
-        {
-            readonly ParticleSystem system;
-            internal ForceOverLifetimeModule(ParticleSystem s) { system = s; }
-            public bool enabled { get { return system.forced; } set { system.forced = value; } }
-        }
-
-        public struct VelocityOverLifetimeModule
-        {
-            readonly ParticleSystem system;
-            internal VelocityOverLifetimeModule(ParticleSystem s) { system = s; }
-            public bool enabled { get { return system.moving; } set { system.moving = value; } }
         }
     }
 }
