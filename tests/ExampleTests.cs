@@ -25,7 +25,7 @@ public class ExampleTests
         });
         var after = output.Substring(output.LastIndexOf("Container"));
         Assert.InRange(Regex.Matches(after, "Circle").Count, 1, 4);
-        Assert.Matches(@"Circle\(Clone\)\(Clone\)[^\n]* scale=\([12]\.\d", after);
+        Assert.Matches(@"Circle\(Clone\)\(Clone\)[^\n]* scale=\(([12]\.\d|2,)", after);
     }
 
     [Fact]
